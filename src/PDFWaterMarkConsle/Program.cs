@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+
+namespace PDFWaterMarkConsle
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            string filename;
+            System.Xml.XmlDocument xml = new System.Xml.XmlDocument();
+            // The settings file is resolved against the working directory, not the executable's
+            // folder.
+            xml.Load("PdfWaterMark.xml");
+            System.Xml.XmlNode nodeDocment = xml.SelectSingleNode("/Document/filename");
+            filename = ((System.Xml.XmlElement)nodeDocment).GetAttribute("value");
+            string tempPath = "PDFWarter.PDF";
+            System.IO.FileInfo fi = new System.IO.FileInfo(filename);
+            // The source is copied aside because it is then rewritten in place; the stamper reads
+            // the copy and writes over the original path.
+            fi.CopyTo(tempPath, true);
+            PDFWatermarkMaker.PDFWatermarkMaker.PDFWatermark(tempPath, filename, xml);
+        }
+    }
+}
