@@ -4,7 +4,7 @@ using iTextSharp.text.pdf;
 using iTextSharp.text;
 namespace PDFWatermarkMaker
 {
-    class PDFWatermarkMaker
+    public class PDFWatermarkMaker
     {
         /// <summary> 
         /// 按照指定的内容和格式在PDF文件中加水印（加文本水印） 
@@ -44,7 +44,7 @@ namespace PDFWatermarkMaker
                         string text = xe.GetAttribute("name");//水印文本内容 
                         int angle = Convert.ToInt32(xe.GetAttribute("angle"));
                         int ypos = Convert.ToInt32(xe.GetAttribute("y"));//Y方向相对页面中心的偏移 
-                        pageContent.SetColorFill(iTextSharp.text.Color.GRAY);//字体颜色 
+                        pageContent.SetColorFill(iTextSharp.text.BaseColor.Gray);//字体颜色 
                         BaseFont font = null;
                         // The font is loaded from the Windows fonts folder beside the system
                         // directory; without that file every page fails.
