@@ -27,7 +27,7 @@ public class WatermarkTests
     [Fact]
     public void ConsoleStampsEveryMarkOnEveryPage()
     {
-        string dir = Folder($"<marktext name=\"内部资料\" angle=\"45\" y=\"100\"/><marktext name=\"DRAFT\" angle=\"0\" y=\"0\"/><marktext name=\"{Long}\" angle=\"0\" y=\"-100\"/>");
+        string dir = Folder($"<marktext name=\"内部资料\" angle=\"45\" y=\"100\"/><marktext name=\"SAMPLE\" angle=\"0\" y=\"0\"/><marktext name=\"{Long}\" angle=\"0\" y=\"-100\"/>");
         byte[] original = File.ReadAllBytes(Path.Combine(dir, "in.pdf"));
         var run = Process.Start(new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "PDFWaterMarkConsle.dll")) { WorkingDirectory = dir });
         run.WaitForExit();
@@ -40,7 +40,7 @@ public class WatermarkTests
             var letters = page.Letters;
             string text = string.Concat(letters.Select(l => l.Value));
             Assert.Contains("内部资料", text);
-            Assert.Contains("DRAFT", text);
+            Assert.Contains("SAMPLE", text);
             // The long mark: its first 30 characters on one line, the rest on the next, 60 units down.
             int i = text.IndexOf(Long);
             Assert.True(i >= 0, text);
