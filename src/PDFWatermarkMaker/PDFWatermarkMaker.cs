@@ -16,6 +16,7 @@ namespace PDFWatermarkMaker
         {
             PdfReader reader = null;
             PdfStamper stamp = null;
+            FileStream output = null;
             try
             {
                 reader = new PdfReader(inputfilepath);
@@ -25,7 +26,8 @@ namespace PDFWatermarkMaker
                 float height = rectangle.Height;
                 // Creating the output stream truncates the target at once, so input and output
                 // must be different files.
-                stamp = new PdfStamper(reader,new FileStream(outputfilepath,FileMode.Create));
+                output = new FileStream(outputfilepath,FileMode.Create);
+                stamp = new PdfStamper(reader,output);
 
                 for (int i = 1; i <= numberOfPages; i++)
                 {
@@ -82,8 +84,11 @@ namespace PDFWatermarkMaker
             {
                 // The stamper is closed before the reader because closing it writes the output
                 // from the reader's data.
+                // It leaves the output stream open, so that is closed next.
                 if (stamp != null)
                     stamp.Close();
+                if (output != null)
+                    output.Close();
                 if (reader != null)
                     reader.Close();
             }
