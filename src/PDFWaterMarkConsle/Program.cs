@@ -18,8 +18,13 @@ namespace PDFWaterMarkConsle
             System.IO.FileInfo fi = new System.IO.FileInfo(filename);
             // The source is copied aside because it is then rewritten in place; the stamper reads
             // the copy and writes over the original path.
+            // When stamping fails, the copy is put back.
             fi.CopyTo(tempPath, true);
-            PDFWatermarkMaker.PDFWatermarkMaker.PDFWatermark(tempPath, filename, xml);
+            if (!PDFWatermarkMaker.PDFWatermarkMaker.PDFWatermark(tempPath, filename, xml))
+            {
+                System.IO.File.Copy(tempPath, filename, true);
+                Environment.ExitCode = 1;
+            }
         }
     }
 }

@@ -78,6 +78,7 @@ namespace PDFWatermarkMaker
             }
             catch (Exception ex)
             {
+                Console.Error.WriteLine(ex.Message);
                 return false;
             }
             finally

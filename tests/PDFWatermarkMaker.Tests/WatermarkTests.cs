@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Xml;
 using iTextSharp.text;
 using UglyToad.PdfPig;
 using Xunit;
@@ -15,8 +14,10 @@ public class WatermarkTests
     static string Folder(string marks)
     {
         string dir = Directory.CreateTempSubdirectory().FullName;
+        // The writer leaves its stream open; this test process must not hold in.pdf.
+        using var file = new FileStream(Path.Combine(dir, "in.pdf"), FileMode.Create);
         var doc = new Document();
-        iTextSharp.text.pdf.PdfWriter.GetInstance(doc, new FileStream(Path.Combine(dir, "in.pdf"), FileMode.Create));
+        iTextSharp.text.pdf.PdfWriter.GetInstance(doc, file);
         doc.Open(); doc.Add(new Paragraph("one")); doc.NewPage(); doc.Add(new Paragraph("two")); doc.Close();
         File.WriteAllText(Path.Combine(dir, "PdfWaterMark.xml"), $"<Document><filename value=\"in.pdf\"/>{marks}</Document>");
         string stub = Path.Combine(AppContext.BaseDirectory, "../../../../../stubs/simsun-font.sh");
@@ -24,13 +25,20 @@ public class WatermarkTests
         return dir;
     }
 
+    // Starts the built console program in the folder, as the README's `dotnet run` does.
+    static Process Run(string dir)
+    {
+        var run = Process.Start(new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "PDFWaterMarkConsle.dll")) { WorkingDirectory = dir, RedirectStandardError = true });
+        run.WaitForExit();
+        return run;
+    }
+
     [Fact]
     public void ConsoleStampsEveryMarkOnEveryPage()
     {
         string dir = Folder($"<marktext name=\"内部资料\" angle=\"45\" y=\"100\"/><marktext name=\"SAMPLE\" angle=\"0\" y=\"0\"/><marktext name=\"{Long}\" angle=\"0\" y=\"-100\"/>");
         byte[] original = File.ReadAllBytes(Path.Combine(dir, "in.pdf"));
-        var run = Process.Start(new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "PDFWaterMarkConsle.dll")) { WorkingDirectory = dir });
-        run.WaitForExit();
+        var run = Run(dir);
         Assert.Equal(0, run.ExitCode);
         Assert.Equal(original, File.ReadAllBytes(Path.Combine(dir, "PDFWarter.PDF")));
         using var pdf = PdfDocument.Open(Path.Combine(dir, "in.pdf"));
@@ -50,14 +58,14 @@ public class WatermarkTests
     }
 
     [Fact]
-    public void EmptyAngleFailsAndLeavesNoMark()
+    public void EmptyAngleFailsAndKeepsTheOriginal()
     {
-        string dir = Folder("<marktext name=\"DRAFT\" angle=\"\" y=\"0\"/>");
-        var xml = new XmlDocument();
-        xml.Load(Path.Combine(dir, "PdfWaterMark.xml"));
-        string output = Path.Combine(dir, "out.pdf");
-        Assert.False(PDFWatermarkMaker.PDFWatermarkMaker.PDFWatermark(Path.Combine(dir, "in.pdf"), output, xml));
-        using var pdf = PdfDocument.Open(output);
-        Assert.All(pdf.GetPages(), p => Assert.DoesNotContain("DRAFT", p.Text));
+        // The first mark is stamped before the second fails, so a partial output would differ.
+        string dir = Folder("<marktext name=\"SAMPLE\" angle=\"0\" y=\"0\"/><marktext name=\"DRAFT\" angle=\"\" y=\"0\"/>");
+        byte[] original = File.ReadAllBytes(Path.Combine(dir, "in.pdf"));
+        var run = Run(dir);
+        Assert.Equal(1, run.ExitCode);
+        Assert.NotEqual("", run.StandardError.ReadToEnd());
+        Assert.Equal(original, File.ReadAllBytes(Path.Combine(dir, "in.pdf")));
     }
 }
