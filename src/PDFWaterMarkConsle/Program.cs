@@ -12,8 +12,8 @@ namespace PDFWaterMarkConsle
             // The settings file is resolved against the working directory, not the executable's
             // folder.
             xml.Load("PdfWaterMark.xml");
-            System.Xml.XmlNode nodeDocment = xml.SelectSingleNode("/Document/filename");
-            filename = ((System.Xml.XmlElement)nodeDocment).GetAttribute("value");
+            System.Xml.XmlNode filenameNode = xml.SelectSingleNode("/Document/filename");
+            filename = ((System.Xml.XmlElement)filenameNode).GetAttribute("value");
             string tempPath = "PDFWarter.PDF";
             System.IO.FileInfo fi = new System.IO.FileInfo(filename);
             // The source is copied aside because it is then rewritten in place; the stamper reads
