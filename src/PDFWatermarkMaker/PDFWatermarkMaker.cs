@@ -54,7 +54,6 @@ namespace PDFWatermarkMaker
                         pageContent.SetFontAndSize(font, 26);//字体大小 
                         pageContent.SetGrayFill(0.8f);//字体灰度 
                         //以下这行是关键 
-                        double half = height / 2;
                         //展示居中对齐的文本。 
                         if (text.Length <= 42)
                         {
