@@ -59,15 +59,15 @@ namespace PDFWatermarkMaker
                         {
                             // Each earlier mark shifts this one 15 units left, so short marks fan
                             // out horizontally.
-                            pageContent.ShowTextAligned(1, text, width / 2 - (nodei * 15), height / 2 + (ypos), angle);
+                            pageContent.ShowTextAligned(PdfContentByte.ALIGN_CENTER, text, width / 2 - (nodei * 15), height / 2 + ypos, angle);
                         }
                         else
                         {
                             // A split mark steps 60 units down per line, and counts as two marks
                             // for later offsets.
-                            pageContent.ShowTextAligned(1, text.Substring(0, 30), width / 2, height / 2 + (ypos) - nodei * 60, angle);
+                            pageContent.ShowTextAligned(PdfContentByte.ALIGN_CENTER, text.Substring(0, 30), width / 2, height / 2 + ypos - nodei * 60, angle);
                             nodei++;
-                            pageContent.ShowTextAligned(1, text.Substring(30, text.Length - 30), width / 2, height / 2 + (ypos) - nodei * 60, angle);
+                            pageContent.ShowTextAligned(PdfContentByte.ALIGN_CENTER, text.Substring(30, text.Length - 30), width / 2, height / 2 + ypos - nodei * 60, angle);
                         }
                         nodei++;
                     }
